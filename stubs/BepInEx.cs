@@ -9,13 +9,11 @@ namespace BepInEx
     {
         public string GUID;
         public string Name;
-        public string Version;
 
         public BepInPlugin(string guid, string name, string version)
         {
             GUID = guid;
             Name = name;
-            Version = version;
         }
     }
 

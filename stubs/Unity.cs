@@ -48,7 +48,6 @@ namespace UnityEngine
 
     public static class Time
     {
-        // Set by the start, as the engine's clock would.
         public static float time;
     }
 }
