@@ -1,5 +1,8 @@
 // Stand-in for BepInEx, the plug-in loader: only what the plug-in calls.
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Reflection;
 
 namespace BepInEx
@@ -25,7 +28,7 @@ namespace BepInEx
         protected BaseUnityPlugin()
         {
             var info = GetType().GetCustomAttribute<BepInPlugin>();
-            Config = new Configuration.ConfigFile();
+            Config = new Configuration.ConfigFile($"BepInEx/config/{info.GUID}.cfg");
             Logger = new LogSource(info.Name);
         }
     }
@@ -41,7 +44,10 @@ namespace BepInEx
 
         public void LogInfo(object data)
         {
-            Console.WriteLine($"[Info: {name}] {data}");
+            string line = $"[Info: {name}] {data}";
+            Console.WriteLine(line);
+            Directory.CreateDirectory("BepInEx");
+            File.AppendAllText("BepInEx/LogOutput.log", line + Environment.NewLine);
         }
     }
 }
@@ -50,9 +56,24 @@ namespace BepInEx.Configuration
 {
     public class ConfigFile
     {
+        private readonly Dictionary<string, string> values = new Dictionary<string, string>();
+
+        public ConfigFile(string path)
+        {
+            string section = "";
+            foreach (string raw in File.Exists(path) ? File.ReadAllLines(path) : new string[0])
+            {
+                string line = raw.Trim();
+                int eq = line.IndexOf('=');
+                if (line.StartsWith("[")) section = line.Trim('[', ']');
+                else if (eq > 0 && !line.StartsWith("#")) values[section + "." + line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
+            }
+        }
+
         public ConfigEntry<T> Bind<T>(string section, string key, T defaultValue, string description)
         {
-            return new ConfigEntry<T> { Value = defaultValue };
+            bool set = values.TryGetValue(section + "." + key, out string text);
+            return new ConfigEntry<T> { Value = set ? (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture) : defaultValue };
         }
     }
 
