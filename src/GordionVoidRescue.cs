@@ -97,8 +97,8 @@ public class GordionVoidRescue : BaseUnityPlugin
         // rescue still applies.
         if (level == null) return true;
 
-        string p = (level.PlanetName ?? "").ToLowerInvariant();
-        return p.Contains("gordion") || p.Contains("company");
+        string planet = (level.PlanetName ?? "").ToLowerInvariant();
+        return planet.Contains("gordion") || planet.Contains("company");
     }
 
     private static Vector3 GetShipPos()
@@ -107,18 +107,18 @@ public class GordionVoidRescue : BaseUnityPlugin
     }
 
     // Teleport the affected player to the ship.
-    private static void RescueToShip(PlayerControllerB p)
+    private static void RescueToShip(PlayerControllerB player)
     {
         Vector3 shipPos = GetShipPos();
 
         // The flag is cleared before teleporting because the ship destination is outside the
         // factory.
-        p.isInsideFactory = false;
+        player.isInsideFactory = false;
 
         // Let the game's own teleport logic drive position + ground state.
         try
         {
-            p.TeleportPlayer(shipPos, true, 0f, false, true);
+            player.TeleportPlayer(shipPos, true, 0f, false, true);
         }
         catch
         {
